@@ -1,0 +1,7 @@
+namespace EFLib.MVVM.ViewModel.Dialogs
+{
+    /// <summary>
+    /// The kind of edit a dialog performs and reports back when it saves.
+    /// </summary>
+    public enum CRUD { Create, Update, Delete };
+}
