@@ -1,6 +1,6 @@
 using System.Data.Entity;
 using System.Windows;
-using System.Data;
+using System.Data.Entity.Core;
 
 namespace EFLib.Utils
 {
@@ -14,7 +14,7 @@ namespace EFLib.Utils
             var octx = ((System.Data.Entity.Infrastructure.IObjectContextAdapter)context).ObjectContext;
             if (entity != null)
             {
-                System.Data.Objects.ObjectStateEntry ose;
+                System.Data.Entity.Core.Objects.ObjectStateEntry ose;
                 if (octx.ObjectStateManager.TryGetObjectStateEntry(entity, out ose))
                 {
                     return ose.EntityKey;
