@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Markup;
 using System.Reflection;
 using System.IO;
-using System.Data.EntityClient;
 using System.Globalization;
 using System.Threading;
 using RenteNex.View;
@@ -27,20 +26,15 @@ namespace RenteNex {
             FrameworkElement.LanguageProperty.OverrideMetadata(typeof(FrameworkElement),
                             new FrameworkPropertyMetadata(System.Windows.Markup.XmlLanguage.GetLanguage(CultureInfo.CurrentCulture.IetfLanguageTag)));
 
+            // The SQLite file data.db is resolved against the DataDirectory path.
+            // Every view model builds its own DataEntities from this string.
+            Configuration.Instance.ConnString = @"data source=|DataDirectory|\data.db;foreign keys=True";
+
             // The schema upgrade must finish before any DataEntities below opens the database.
             DbUpdater dbUpdater = new DbUpdater();
             dbUpdater.Open();
             dbUpdater.DoUpdate();
             dbUpdater.Close();
-
-            // The SQL Server Compact file data.sdf is resolved against the DataDirectory path.
-            EntityConnectionStringBuilder esb = new EntityConnectionStringBuilder();
-            esb.Provider = "System.Data.SqlServerCe.4.0";
-            esb.Metadata = "res://*/Model.DataModel.csdl|res://*/Model.DataModel.ssdl|res://*/Model.DataModel.msl";
-            esb.ProviderConnectionString = @"data source=|DataDirectory|\data.sdf";
-
-            // Every view model builds its own DataEntities from this string.
-            Configuration.Instance.ConnString = esb.ToString();
 
             LoginWindow loginWindow = new LoginWindow();
             LoginWindowViewModel loginVM = new LoginWindowViewModel(new Model.DataEntities(Configuration.Instance.ConnString));

@@ -115,7 +115,7 @@ namespace RenteNex {
             
             //The following statements created the direct content layer object that virtually represents the document's content; we proceed by adding text to this layer.
             BaseFont bf = BaseFont.CreateFont(BaseFont.TIMES_ROMAN, BaseFont.CP1250, BaseFont.NOT_EMBEDDED);
-            cb.SetColorFill(BaseColor.BLACK);
+            cb.SetColorFill(BaseColor.Black);
             cb.SetFontAndSize(bf, 12);
            
             string cmdValue = String.Empty;
@@ -271,7 +271,7 @@ namespace RenteNex {
 
             //The following statements created the direct content layer object that virtually represents the document's content; we proceed by adding text to this layer.
             BaseFont bf = BaseFont.CreateFont(BaseFont.TIMES_ROMAN, BaseFont.CP1250, BaseFont.NOT_EMBEDDED);
-            cb.SetColorFill(BaseColor.BLACK);
+            cb.SetColorFill(BaseColor.Black);
             cb.SetFontAndSize(bf, 11);
 
             string cmdValue = String.Empty;
@@ -335,7 +335,7 @@ namespace RenteNex {
             // Switching to bold means loading a new BaseFont and setting it again. Setting the
             // size alone keeps the previous face.
             bf = BaseFont.CreateFont(BaseFont.TIMES_BOLD, BaseFont.CP1250, BaseFont.NOT_EMBEDDED);
-            cb.SetColorFill(BaseColor.BLACK);
+            cb.SetColorFill(BaseColor.Black);
             cb.SetFontAndSize(bf, 12);
             cb.BeginText();
             cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, "Usługi", 58, offset, 0);
@@ -352,7 +352,7 @@ namespace RenteNex {
             offset -= 15;
 
             bf = BaseFont.CreateFont(BaseFont.TIMES_ROMAN, BaseFont.CP1250, BaseFont.NOT_EMBEDDED);
-            cb.SetColorFill(BaseColor.BLACK);
+            cb.SetColorFill(BaseColor.Black);
             cb.SetFontAndSize(bf, 11);
             // Usługi
             foreach (var serv in Repair.RepairServices) {
@@ -376,7 +376,7 @@ namespace RenteNex {
             offset -= 30;
 
             bf = BaseFont.CreateFont(BaseFont.TIMES_BOLD, BaseFont.CP1250, BaseFont.NOT_EMBEDDED);
-            cb.SetColorFill(BaseColor.BLACK);
+            cb.SetColorFill(BaseColor.Black);
             cb.SetFontAndSize(bf, 12);
             cb.BeginText();
             cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, "Podsumowanie", 58, offset, 0);
@@ -393,7 +393,7 @@ namespace RenteNex {
             cb.EndText();
 
             bf = BaseFont.CreateFont(BaseFont.TIMES_ROMAN, BaseFont.CP1250, BaseFont.NOT_EMBEDDED);
-            cb.SetColorFill(BaseColor.BLACK);
+            cb.SetColorFill(BaseColor.Black);
             cb.SetFontAndSize(bf, 11);
             cb.BeginText();
             // The parts subtotal adds each Part.Net once per repair part line.
@@ -404,7 +404,7 @@ namespace RenteNex {
             cb.EndText();
             offset -= 20;
             bf = BaseFont.CreateFont(BaseFont.TIMES_BOLD, BaseFont.CP1250, BaseFont.NOT_EMBEDDED);
-            cb.SetColorFill(BaseColor.BLACK);
+            cb.SetColorFill(BaseColor.Black);
             cb.SetFontAndSize(bf, 11);
             cb.BeginText();
             cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, "Usługi", 68, offset, 0);
@@ -412,7 +412,7 @@ namespace RenteNex {
             cb.BeginText();
 
             bf = BaseFont.CreateFont(BaseFont.TIMES_ROMAN, BaseFont.CP1250, BaseFont.NOT_EMBEDDED);
-            cb.SetColorFill(BaseColor.BLACK);
+            cb.SetColorFill(BaseColor.Black);
             cb.SetFontAndSize(bf, 11);
             cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, string.Format("{0:0.00} zł.", Repair.RepairServices.Sum(x => x.Service.Net)), 383, offset, 0);
             cb.EndText();
@@ -421,13 +421,13 @@ namespace RenteNex {
             cb.EndText();
             offset -= 20;
             bf = BaseFont.CreateFont(BaseFont.TIMES_BOLD, BaseFont.CP1250, BaseFont.NOT_EMBEDDED);
-            cb.SetColorFill(BaseColor.BLACK);
+            cb.SetColorFill(BaseColor.Black);
             cb.SetFontAndSize(bf, 12);
             cb.BeginText();
             cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, "Suma", 68, offset, 0);
             cb.EndText();
             bf = BaseFont.CreateFont(BaseFont.TIMES_ROMAN, BaseFont.CP1250, BaseFont.NOT_EMBEDDED);
-            cb.SetColorFill(BaseColor.BLACK);
+            cb.SetColorFill(BaseColor.Black);
             cb.SetFontAndSize(bf, 11);
             cb.BeginText();
             cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, string.Format("{0:0.00} zł.", Repair.Net), 383, offset, 0);

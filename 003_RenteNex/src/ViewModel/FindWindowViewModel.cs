@@ -11,6 +11,17 @@ using System.Linq.Expressions;
 
 namespace RenteNex.ViewModel
 {
+    /// <summary>
+    /// What a FilterCommand asks of the find dialog's view model.
+    /// </summary>
+    public interface IFindWindow
+    {
+        void ClearCriteria();
+        void Execute();
+        void Close();
+    }
+    public enum FilterAction { Assign, Clear }
+    public delegate void FilterChanged<T>(object sender, FilterEventArgs<T> e);
     public class FilterCommand : ICommand
     {
         private IFindWindow model;

@@ -34,7 +34,7 @@ namespace RenteNex.ViewModel
 
             // A new invoice gets a generated number; an existing one keeps its number and only
             // loads the client name for display and validation.
-            if(CRUD == EFLib.MVVM.ViewModel.Dialogs.CRUD.New)
+            if(CRUD == EFLib.MVVM.ViewModel.Dialogs.CRUD.Create)
             {
                 genNumber();
             }
@@ -66,7 +66,7 @@ namespace RenteNex.ViewModel
 
                 // Changing the issue date of a new invoice renumbers it, since numbering is per
                 // month.
-                if (CRUD == EFLib.MVVM.ViewModel.Dialogs.CRUD.New)
+                if (CRUD == EFLib.MVVM.ViewModel.Dialogs.CRUD.Create)
                 {
                     genNumber();
                 }

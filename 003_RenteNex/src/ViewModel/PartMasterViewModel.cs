@@ -2,7 +2,6 @@ using System.Linq;
 using EFLib.MVVM.Model;
 using EFLib.MVVM.ViewModel;
 using RenteNex.Model;
-using RenteNex.Tools;
 using RenteNex.View;
 
 namespace RenteNex.ViewModel

@@ -10,7 +10,6 @@ using RenteNex.Model;
 using WPFLib.MVVM;
 using RenteNex.View;
 using WPFLib.Utils;
-using WPFLib.Predicates;
 using AccountingLib;
 using EFLib.MVVM.Model;
 

@@ -12,15 +12,12 @@ using EFLib.MVVM.Model;
 using System.Diagnostics;
 using System.IO;
 using WPFLib.Utils;
-using RenteNex.Reports;
 using RenteNex.View;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using System.Reflection;
 using System.Windows.Controls;
-using WPFLib.Controls.Dialogs;
 using System.Windows.Threading;
-using IBExpertSE.Data.Backup;
 using System.Linq.Expressions;
 
 namespace RenteNex.ViewModel

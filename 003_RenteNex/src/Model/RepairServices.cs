@@ -1,0 +1,24 @@
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace RenteNex.Model
+{
+    public class RepairServices
+    {
+        public int RepairServicesId { get; set; }
+
+        public int RepairId { get; set; }
+
+        public virtual Repair Repair { get; set; }
+
+        public int ServiceId { get; set; }
+
+        public virtual Service Service { get; set; }
+
+        public int Quantity { get; set; }
+
+        public decimal TotalGross => this.Service.Gross * this.Quantity;
+
+        [NotMapped]
+        public bool IsChecked { get; set; }
+    }
+}
