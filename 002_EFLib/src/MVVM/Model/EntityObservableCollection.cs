@@ -25,11 +25,15 @@ namespace EFLib.MVVM.Model
 
         protected override void RemoveItem(int index)
         {
-            // Assumes the set's Local view lists entities in the same order as this collection, so
-            // index i matches in both.
-            T item = Context.Set<T>().Local.ElementAt(index);
+            T item = this[index];
             Context.Set<T>().Remove(item);
             base.RemoveItem(index);
+        }
+
+        protected override void ClearItems()
+        {
+            foreach (T item in this) Context.Set<T>().Remove(item);
+            base.ClearItems();
         }
     }
 }
