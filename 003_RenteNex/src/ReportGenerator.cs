@@ -140,7 +140,7 @@ namespace RenteNex {
             cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Invoice.Client.Name, 45, pagesize.Height - 225, 0);
             cb.EndText();
             cb.BeginText();
-            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Invoice.Client.Street, 45, pagesize.Height - 240, 0);
+            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Invoice.Client.Street ?? string.Empty, 45, pagesize.Height - 240, 0);
             cb.EndText();
             cb.BeginText();
             cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, string.Format("{0} {1}", Invoice.Client.Postal, Invoice.Client.City), 45, pagesize.Height - 255, 0);
@@ -294,7 +294,7 @@ namespace RenteNex {
             cb.BeginText();
             // Vehicle fields are spaced 18 points apart, counted down from 153 points below the
             // top.
-            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Repair.Vehicle.VIN, 155, pagesize.Height - 153 - 18, 0);
+            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Repair.Vehicle.VIN ?? string.Empty, 155, pagesize.Height - 153 - 18, 0);
             cb.EndText();
             cb.BeginText();
             cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Repair.Vehicle.Number, 155, pagesize.Height - 153 - 36, 0);
