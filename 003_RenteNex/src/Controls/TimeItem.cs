@@ -27,6 +27,7 @@ namespace RenteNex.Controls
         public static List<TimeItem> ForDay(DateTime day, IEnumerable<Appointment> appointments)
         {
             var items = new List<TimeItem>();
+            var byStart = appointments.OrderBy(x => x.Start).ToList();
             for (DateTime start = day.Date.AddHours(FirstHour); start < day.Date.AddHours(LastHour); start = start.AddMinutes(SlotMinutes))
             {
                 DateTime end = start.AddMinutes(SlotMinutes);
@@ -34,7 +35,7 @@ namespace RenteNex.Controls
                 {
                     Hour = start.Hour,
                     Minute = start.Minute,
-                    Appointment = appointments.OrderBy(x => x.Start).FirstOrDefault(x => x.Start >= start && x.Start < end)
+                    Appointment = byStart.FirstOrDefault(x => x.Start >= start && x.Start < end)
                 });
             }
             return items;
