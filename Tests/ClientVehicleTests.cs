@@ -51,6 +51,8 @@ namespace RenteNex.Tests
             Assert.True(Client.ValidNIP("PL5260001246"));
             Assert.False(Client.ValidNIP("PL5260001245"));
             Assert.False(Client.ValidNIP("526000124"));
+            Assert.False(Client.ValidNIP("526-104-08-28-5"));
+            Assert.False(Client.ValidNIP("+5261040828"));
             Assert.False(Client.ValidNIP("52600O1246"));
             Assert.False(Client.ValidNIP(" "));
         }

@@ -26,20 +26,21 @@ namespace RenteNex.Tests
         }
 
         [Fact]
-        public void NumberCountsStoredInvoicesOfTheIssueMonth()
+        public void NumberFollowsTheHighestStoredNumberOfTheIssueMonth()
         {
             TestDatabase.Create();
             var owner = client("Jan Nowak");
-            foreach (var day in new[] { new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), new DateTime(2024, 4, 2) })
-                TestDatabase.Add(new Invoice { ClientId = owner.ClientId, Number = "x", Issued = day, Delivered = day, Payment = day, GUID = Guid.NewGuid() });
+            // 02/03/2024 was deleted; "x" has no sequence number.
+            foreach (var stored in new[] { Tuple.Create("01/03/2024", new DateTime(2024, 3, 1)), Tuple.Create("03/03/2024", new DateTime(2024, 3, 31)), Tuple.Create("x", new DateTime(2024, 4, 2)) })
+                TestDatabase.Add(new Invoice { ClientId = owner.ClientId, Number = stored.Item1, Issued = stored.Item2, Delivered = stored.Item2, Payment = stored.Item2, GUID = Guid.NewGuid() });
 
             var dialog = new InvoiceWindowViewModel(TestDatabase.Context());
             Assert.Equal(DateTime.Today, dialog.IssuedField);
             Assert.Equal(string.Format("01/{0:00}/{1}", DateTime.Today.Month, DateTime.Today.Year), dialog.NumberField);
             dialog.IssuedField = new DateTime(2024, 3, 15);
-            Assert.Equal("03/03/2024", dialog.NumberField);
+            Assert.Equal("04/03/2024", dialog.NumberField);
             dialog.IssuedField = new DateTime(2024, 4, 15);
-            Assert.Equal("02/04/2024", dialog.NumberField);
+            Assert.Equal("01/04/2024", dialog.NumberField);
         }
 
         [Fact]
@@ -72,6 +73,7 @@ namespace RenteNex.Tests
             Assert.Equal(0M, typed.Gross);
             typed.GrossField = 11M;
             Assert.Equal(10M, typed.Net);
+            typed.QuantityField = 2;
             dialog.AddItem.Execute(null);
             dialog.InvoiceItems.Last().IsSelected = true;
             dialog.DeleteItem.Execute(null);
@@ -84,9 +86,9 @@ namespace RenteNex.Tests
             {
                 var invoice = context.Set<Invoice>().Single();
                 Assert.Equal(2, invoice.InvoiceItems.Count);
-                Assert.Equal(210M, invoice.Net);
-                Assert.Equal(1M, invoice.VAT);
-                Assert.Equal(211M, invoice.Gross);
+                Assert.Equal(620M, invoice.Net);
+                Assert.Equal(2M, invoice.VAT);
+                Assert.Equal(622M, invoice.Gross);
             }
         }
 
@@ -100,7 +102,7 @@ namespace RenteNex.Tests
             var service = TestDatabase.Add(new Service { Name = "Wymiana", VatRate = 8, Net = 50M, Gross = 54M });
             var repair = new Repair { VehicleId = vehicle.VehicleId, Received = DateTime.Today };
             repair.RepairParts.Add(new RepairParts { PartId = part.PartId });
-            repair.RepairServices.Add(new RepairServices { ServiceId = service.ServiceId, Quantity = 1 });
+            repair.RepairServices.Add(new RepairServices { ServiceId = service.ServiceId, Quantity = 3 });
             TestDatabase.Add(repair);
             TestDatabase.Add(new Repair { Vehicle = new Vehicle { ClientId = 1, Number = "KR 2" } });
 
@@ -126,6 +128,8 @@ namespace RenteNex.Tests
 
             Assert.Equal(new[] { "Filtr", "Wymiana" }, dialog.InvoiceItems.Select(x => x.Title));
             Assert.Equal(4M, dialog.InvoiceItems[1].VAT);
+            // One part row used once, though two are in stock; the service done three times.
+            Assert.Equal(new[] { 1, 3 }, dialog.InvoiceItems.Select(x => x.Quantity));
             Assert.True(TestDatabase.Save(dialog));
             using (var context = TestDatabase.Context())
             {

@@ -65,6 +65,7 @@ namespace RenteNex.Tests
             Assert.False(dialog.Save.CanExecute(null));
             dialog.RepairParts[1].IsChecked = true;
             dialog.DeletePart.Execute(null);
+            Assert.Equal(200M, dialog.Entity.Net);
             dialog.AddService.Execute(null);
             Assert.False(dialog.Save.CanExecute(null));
             dialog.RepairServices[1].IsChecked = true;
@@ -130,8 +131,9 @@ namespace RenteNex.Tests
                 new Repair { VehicleId = 1, Vehicle = nowak, Net = 100M, Gross = 123M },
                 new Repair { VehicleId = 1, Vehicle = nowak, Net = 200M, Gross = 246M },
                 new Repair { VehicleId = 2, Vehicle = kos, Net = 300M, Gross = 369M },
+                new Repair { VehicleId = 3, Vehicle = new Vehicle { VehicleId = 3, Number = "WA 3", Client = new Client { Name = "Ewa Lis" } }, Net = 400M, Gross = 492M },
             };
-            Assert.Equal(3, repairs.Count(new RepairFilter().CreateQuery()));
+            Assert.Equal(4, repairs.Count(new RepairFilter().CreateQuery()));
             Assert.Equal(2, repairs.Count(new RepairFilter { Client = "nowak", Identifier = "526" }.CreateQuery()));
             Assert.Equal(2, repairs.Count(new RepairFilter { Vehicle = nowak }.CreateQuery()));
             Assert.Equal(369M, repairs.Single(new RepairFilter { VIN = "tmb", Registration = "kr" }.CreateQuery()).Gross);

@@ -60,16 +60,16 @@ namespace RenteNex.Tests
             workshop();
             var repair = new Repair
             {
-                Net = 200M, Gross = 246M,
+                Net = 250M, Gross = 309M,
                 Vehicle = new Vehicle { Number = "GD 12345", Producer = "Opel", Model = "Astra", BuildYear = 2015, Mileage = 120000, EngineSize = 1600, Client = new Client { Name = "Jan Nowak" } }
             };
             repair.RepairParts.Add(new RepairParts { Part = new Part { Name = "Filtr", Net = 100M, Gross = 123M } });
-            repair.RepairServices.Add(new RepairServices { Service = new Service { Name = "Wymiana", Net = 50M, Gross = 61.5M }, Quantity = 2 });
+            repair.RepairServices.Add(new RepairServices { Service = new Service { Name = "Wymiana", Net = 50M, Gross = 62M }, Quantity = 3 });
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
 
             Assert.True(new ReportGenerator { Template = template("repair_template.pdf") }.GenRepairReportPDF(repair, file));
             string text = pageText(file);
-            foreach (string shown in new[] { "Warsztat Zielony", "GD 12345", "1600 cm", "Filtr", "Wymiana", 123M.ToString("N2"), "200.00 z", "246.00 z" })
+            foreach (string shown in new[] { "Warsztat Zielony", "GD 12345", "1600 cm", "Filtr", "Wymiana", 123M.ToString("N2"), "150.00 z", "186.00 z", "250.00 z", "309.00 z" })
                 Assert.Contains("(" + shown, text.Replace(",00 z", ".00 z"));
         }
 

@@ -127,7 +127,7 @@ namespace RenteNex.Model
                 return false;
             }
 
-            if (nipValue.Length < 10) return false;
+            if (nipValue.Length != 10) return false;
 
             var tabWagi = new[] { 6, 5, 7, 2, 3, 4, 5, 6, 7 };
             var suma = 0;

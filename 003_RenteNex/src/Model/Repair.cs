@@ -2,11 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using EFLib.MVVM.Model;
+using WPFLib.MVVM;
 
 namespace RenteNex.Model
 {
-    public class Repair : IInitable, IFinishable
+    /// <summary>
+    /// A repair order or cost simulation; Net and Gross notify the dialog when CalcCost changes them.
+    /// </summary>
+    public class Repair : BaseNotify, IInitable, IFinishable
     {
+        private decimal net;
+        private decimal gross;
+
         public Repair()
         {
             this.RepairParts = new HashSet<RepairParts>();
@@ -26,9 +33,17 @@ namespace RenteNex.Model
 
         public DateTime? SimulationDate { get; set; }
 
-        public decimal Net { get; set; }
+        public decimal Net
+        {
+            get { return net; }
+            set { net = value; OnPropertyChanged(() => Net); }
+        }
 
-        public decimal Gross { get; set; }
+        public decimal Gross
+        {
+            get { return gross; }
+            set { gross = value; OnPropertyChanged(() => Gross); }
+        }
 
         public virtual ICollection<RepairParts> RepairParts { get; set; }
 

@@ -133,7 +133,7 @@ namespace RenteNex.ViewModel
             if (!String.IsNullOrWhiteSpace(Identifier))
                 query = query.And(f => f.Vehicle.Client.Identifier != null && f.Vehicle.Client.Identifier.IndexOf(Identifier, StringComparison.InvariantCultureIgnoreCase) >= 0);
             if (!String.IsNullOrWhiteSpace(VIN))
-                query = query.And(f => f.Vehicle.VIN.IndexOf(VIN, StringComparison.InvariantCultureIgnoreCase) >= 0);
+                query = query.And(f => f.Vehicle.VIN != null && f.Vehicle.VIN.IndexOf(VIN, StringComparison.InvariantCultureIgnoreCase) >= 0);
             if (!String.IsNullOrWhiteSpace(Registration))
                 query = query.And(f => f.Vehicle.Number.IndexOf(Registration, StringComparison.InvariantCultureIgnoreCase) >= 0);
             if (FromNet.HasValue)

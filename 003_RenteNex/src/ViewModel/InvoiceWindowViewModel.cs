@@ -104,10 +104,10 @@ namespace RenteNex.ViewModel
         protected override void OnPreSaveDialog()
         {
             base.OnPreSaveDialog();
-            // Header totals are recomputed from the items just before saving; gross is net plus
-            // VAT rather than the sum of item gross values.
-            Entity.Net = InvoiceItems.Sum(x => x.Net);
-            Entity.VAT = InvoiceItems.Sum(x => x.VAT);
+            // Header totals are recomputed from the line values just before saving; gross is net
+            // plus VAT rather than the sum of item gross values.
+            Entity.Net = InvoiceItems.Sum(x => x.TotalNet);
+            Entity.VAT = InvoiceItems.Sum(x => x.VAT * x.Quantity);
             Entity.Gross = Entity.Net + Entity.VAT;
         }
 
@@ -162,14 +162,16 @@ namespace RenteNex.ViewModel
 
             foreach (var part in repair.RepairParts.Select(x => x.Part))
             {
-                // VAT is recomputed from net and rate instead of taken from the part, while gross
-                // comes from the part as stored.
-                createInvoiceItem(part.Name, part.Quantity, part.VatRate, part.Net, Accounting.VatFromNet(part.Net, part.VatRate), part.Gross);
+                // A repair uses a part row once (part.Quantity is the warehouse stock). VAT is
+                // recomputed from net and rate instead of taken from the part, while gross comes
+                // from the part as stored.
+                createInvoiceItem(part.Name, 1, part.VatRate, part.Net, Accounting.VatFromNet(part.Net, part.VatRate), part.Gross);
             }
-            foreach (var service in repair.RepairServices.Select(x => x.Service))
+            foreach (var repairService in repair.RepairServices)
             {
-                // Services are billed at quantity 1.
-                createInvoiceItem(service.Name, 1, service.VatRate, service.Net, Accounting.VatFromNet(service.Net, service.VatRate), service.Gross);
+                // Services are billed as many times as the repair row records.
+                var service = repairService.Service;
+                createInvoiceItem(service.Name, repairService.Quantity, service.VatRate, service.Net, Accounting.VatFromNet(service.Net, service.VatRate), service.Gross);
             }
         }
 
@@ -182,14 +184,17 @@ namespace RenteNex.ViewModel
 
         private void genNumber()
         {
-            // Counts invoices already stored for the issue month and year. Example: 4 saved in
-            // March 2024 gives "05/03/2024". Deleting one in the month can make a later number
-            // repeat.
-            int invoiceCount = Repository
+            // One above the highest sequence number (the leading digits before the first "/")
+            // stored for the issue month and year. Example: "01/03/2024" and "04/03/2024" give
+            // "05/03/2024"; a number without leading digits counts as 0.
+            int lastNumber = Repository
                 .Query(x => x.Issued.Year == Entity.Issued.Year && x.Issued.Month == Entity.Issued.Month)
-                .Count();
+                .Select(x => x.Number).ToList()
+                .Select(x => new string((x ?? string.Empty).Split('/')[0].TakeWhile(char.IsDigit).ToArray()))
+                .Select(x => x.Length == 0 ? 0 : int.Parse(x))
+                .DefaultIfEmpty(0).Max();
 
-            NumberField = String.Format("{0:00}/{1:00}/{2}", invoiceCount + 1, Entity.Issued.Month, Entity.Issued.Year);
+            NumberField = String.Format("{0:00}/{1:00}/{2}", lastNumber + 1, Entity.Issued.Month, Entity.Issued.Year);
         }
 
         private void addInvoiceItem()

@@ -104,7 +104,8 @@ namespace RenteNex.ViewModel
         /// <param name="parameter">Parametr: obiekt logowania (PasswordBox)</param>
         private void login(object parameter)
         {
-            License l = Context.Set<License>().FirstOrDefault();
+            // Read afresh: the licence dialog stores a new key through another context.
+            License l = Context.Set<License>().AsNoTracking().FirstOrDefault();
 
             if (l == null || string.IsNullOrWhiteSpace(l.Key))
             {

@@ -161,6 +161,7 @@ namespace RenteNex.ViewModel
 			List<RepairParts> toDel = RepairParts.Where(x => x.IsChecked).ToList();
 			foreach (RepairParts item in toDel)
 				RepairParts.Remove(item);
+			Entity.CalcCost();
 		}
 
 		private void addService()
@@ -175,8 +176,7 @@ namespace RenteNex.ViewModel
 			List<RepairServices> toDel = RepairServices.Where(x => x.IsChecked).ToList();
 			foreach (RepairServices item in toDel)
 				RepairServices.Remove(item);
-			// Removing services changes the order's cost, so it is recalculated here; removing
-			// parts does not trigger a recalculation.
+			// Removing services changes the order's cost, so it is recalculated here as for parts.
 			Entity.CalcCost();
 		}
 

@@ -72,9 +72,9 @@ namespace RenteNex.ViewModel
                 rep = Repository.GetAll().Where(x => x.RepairUsers.Select(y => y.UserId).Contains(Configuration.Instance.CurrentUser.UserId));
             if(RepairCriteria != null)
                 rep = rep.Where(RepairCriteria.CreateQuery()).AsQueryable();
-            // Newest first is by Received, which OnCreatedDialog sets to null for simulations, so
-            // the order among simulations rests on how nulls sort rather than on SimulationDate.
-            Items = new EntityObservableCollection<Repair>(rep.Where(x => x.IsSimulation).OrderByDescending(x => x.Received), Context);
+            // Newest first by SimulationDate, since OnCreatedDialog leaves Received null for
+            // simulations.
+            Items = new EntityObservableCollection<Repair>(rep.Where(x => x.IsSimulation).OrderByDescending(x => x.SimulationDate), Context);
         }
         
 
