@@ -414,7 +414,7 @@ namespace RenteNex {
             bf = BaseFont.CreateFont(BaseFont.TIMES_ROMAN, BaseFont.CP1250, BaseFont.NOT_EMBEDDED);
             cb.SetColorFill(BaseColor.Black);
             cb.SetFontAndSize(bf, 11);
-            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, string.Format("{0:0.00} zł.", Repair.RepairServices.Sum(x => x.Service.Net * x.Quantity)), 383, offset, 0);
+            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, string.Format("{0:0.00} zł.", Repair.RepairServices.Sum(x => x.TotalNet)), 383, offset, 0);
             cb.EndText();
             cb.BeginText();
             cb.ShowTextAligned(PdfContentByte.ALIGN_RIGHT, string.Format("{0:0.00} zł.", Repair.RepairServices.Sum(x => x.TotalGross)), pagesize.Width - 45, offset, 0);
@@ -536,7 +536,7 @@ namespace RenteNex {
                         return string.Format("{0:0.00}", Repair.RepairParts.Sum(x => x.Part.Net));
 
                     case "NAPRAWA_USLUGI_NETTO":
-                        return string.Format("{0:0.00}", Repair.RepairServices.Sum(x => x.Service.Net * x.Quantity));
+                        return string.Format("{0:0.00}", Repair.RepairServices.Sum(x => x.TotalNet));
 
                     case "NAPRAWA_NETTO":
                         return string.Format("{0:0.00}", Repair.Net);

@@ -69,7 +69,7 @@ namespace RenteNex.Model
         {
             var parts = this.RepairParts.Where(x => x.Part != null).Select(x => x.Part).ToList();
             var services = this.RepairServices.Where(x => x.Service != null).ToList();
-            this.Net = parts.Sum(x => x.Net) + services.Sum(x => x.Service.Net * x.Quantity);
+            this.Net = parts.Sum(x => x.Net) + services.Sum(x => x.TotalNet);
             this.Gross = parts.Sum(x => x.Gross) + services.Sum(x => x.TotalGross);
         }
     }

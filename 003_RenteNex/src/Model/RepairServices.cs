@@ -16,6 +16,8 @@ namespace RenteNex.Model
 
         public int Quantity { get; set; }
 
+        public decimal TotalNet => this.Service.Net * this.Quantity;
+
         public decimal TotalGross => this.Service.Gross * this.Quantity;
 
         [NotMapped]

@@ -190,7 +190,7 @@ namespace RenteNex.ViewModel
             int lastNumber = Repository
                 .Query(x => x.Issued.Year == Entity.Issued.Year && x.Issued.Month == Entity.Issued.Month)
                 .Select(x => x.Number).ToList()
-                .Select(x => new string((x ?? string.Empty).Split('/')[0].TakeWhile(char.IsDigit).ToArray()))
+                .Select(x => new string((x ?? string.Empty).TakeWhile(char.IsDigit).ToArray()))
                 .Select(x => x.Length == 0 ? 0 : int.Parse(x))
                 .DefaultIfEmpty(0).Max();
 
