@@ -92,6 +92,8 @@ namespace RenteNex.Tests
                 Assert.Equal("5260001246", context.Set<Config>().Single().NIP);
 
             var command = new UpdateConfigCommand();
+            Configuration.Instance.CurrentUser = null;
+            Assert.False(command.CanExecute(null));
             Configuration.Instance.CurrentUser = new User { IsAdmin = false };
             Assert.False(command.CanExecute(null));
             Configuration.Instance.CurrentUser = new User { IsAdmin = true };
@@ -143,7 +145,8 @@ namespace RenteNex.Tests
             find.FilterChanged += (s, e) => received = e.Criteria;
 
             find.Filter.Execute(null);
-            Assert.Same(criteria, received);
+            Assert.Same(find.Criteria, received);
+            Assert.Equal("Gdańsk", received.City);
             Assert.True(closed);
 
             closed = null;

@@ -84,6 +84,12 @@ namespace RenteNex.Tests
             };
             generator.GenInvoiceReport(invoice());
             Assert.Equal("Warsztat Zielony|01/03/2024|Jan Nowak|2024-03-01|1.Filtr olejux2;2.Robociznax1;|NIEPOPRAWNA FORMUŁA", generator.Report);
+
+            var repair = new Repair();
+            repair.RepairServices.Add(new RepairServices { Service = new Service { Net = 50M, Gross = 62M }, Quantity = 3 });
+            generator.Template = "[NAPRAWA_USLUGI_NETTO]|[NAPRAWA_USLUGI_BRUTTO]";
+            generator.GenRepairReport(repair);
+            Assert.Equal("150.00|186.00", generator.Report.Replace(',', '.'));
         }
     }
 }

@@ -21,6 +21,8 @@ namespace RenteNex.Tests
                 var admin = context.Set<User>().Single();
                 Assert.Equal("admin", admin.Login);
                 Assert.True(admin.IsAdmin && admin.IsActive);
+                Assert.NotEqual("admin", admin.Password);
+                Assert.True(admin.CheckPassword("admin") && !admin.CheckPassword("Admin"));
                 Assert.Empty(context.Set<Invoice>().ToList());
             }
         }

@@ -33,8 +33,11 @@ namespace RenteNex {
             // The schema upgrade must finish before any DataEntities below opens the database.
             DbUpdater dbUpdater = new DbUpdater();
             dbUpdater.Open();
-            dbUpdater.DoUpdate();
-            dbUpdater.Close();
+            try {
+                dbUpdater.DoUpdate();
+            } finally {
+                dbUpdater.Close();
+            }
 
             LoginWindow loginWindow = new LoginWindow();
             LoginWindowViewModel loginVM = new LoginWindowViewModel(new Model.DataEntities(Configuration.Instance.ConnString));

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Data.SQLite;
+using RenteNex.Model;
 using System.Text;
 using WPFLib.Utils;
 
@@ -6,7 +8,7 @@ namespace RenteNex
 {
     /// <summary>
     /// Creates the missing tables from the schema script shipped in the program, and the built-in
-    /// administrator while there is no user.
+    /// administrator while there is no user; stored passwords are kept hashed.
     /// </summary>
     public class DbUpdater
     {
@@ -34,6 +36,21 @@ namespace RenteNex
                 command.Parameters.AddWithValue("@lastName", "Systemu");
                 command.ExecuteNonQuery();
             }
+            // Passwords stored before they were hashed, the built-in one included, are hashed in place.
+            var plain = new Dictionary<long, string>();
+            using (var command = new SQLiteCommand("SELECT UserId, Password FROM \"User\" WHERE Password NOT LIKE @hashed", connection))
+            {
+                command.Parameters.AddWithValue("@hashed", "PBKDF2$%");
+                using (var reader = command.ExecuteReader())
+                    while (reader.Read()) plain.Add(reader.GetInt64(0), reader.GetString(1));
+            }
+            foreach (var user in plain)
+                using (var command = new SQLiteCommand("UPDATE \"User\" SET Password = @password WHERE UserId = @id", connection))
+                {
+                    command.Parameters.AddWithValue("@password", User.HashPassword(user.Value));
+                    command.Parameters.AddWithValue("@id", user.Key);
+                    command.ExecuteNonQuery();
+                }
         }
 
         public void Close()

@@ -11,7 +11,7 @@ using iTextSharp.text;
 namespace RenteNex {
     public class ReportGenerator {
 
-        public const string EmptyRow = "<tr><td colaspan=\"3\">Brak</td></tr>";
+        public const string EmptyRow = "<tr><td colspan=\"3\">Brak</td></tr>";
 
         #region Pola prywatne
 

@@ -8,6 +8,7 @@ using System.Windows.Input;
 using WPFLib.MVVM;
 using WPFLib.Utils;
 using System.Linq.Expressions;
+using System.Reflection;
 
 namespace RenteNex.ViewModel
 {
@@ -74,8 +75,9 @@ namespace RenteNex.ViewModel
         {
             Filter = new FilterCommand(this, FilterAction.Assign);
             Clear = new FilterCommand(this, FilterAction.Clear);
-            // A null criteria becomes an empty object so the form always has something to bind to.
-            Criteria = criteria;            
+            // The form edits a copy, so closing it without Filter leaves the active criteria as they
+            // were. A null criteria becomes an empty object so the form always has something to bind to.
+            Criteria = criteria == null ? null : (T)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(criteria, null);
             if(Criteria == null)
                 Criteria = (T)Activator.CreateInstance(typeof(T));
         }

@@ -101,13 +101,15 @@ namespace RenteNex.ViewModel
                 // generation or from opening it are shown to the user.
                 if (repGen.GenInvoiceReportPDF(Selected, NEW_FILE))
                 {
-                    Process pr = new Process();
-                    pr.StartInfo = new ProcessStartInfo(NEW_FILE);
-                    pr.StartInfo.CreateNoWindow = false;
-                    // Shell execute opens the PDF in whatever viewer is associated with the
-                    // extension.
-                    pr.StartInfo.UseShellExecute = true;
-                    pr.Start();
+                    using (Process pr = new Process())
+                    {
+                        pr.StartInfo = new ProcessStartInfo(NEW_FILE);
+                        pr.StartInfo.CreateNoWindow = false;
+                        // Shell execute opens the PDF in whatever viewer is associated with the
+                        // extension.
+                        pr.StartInfo.UseShellExecute = true;
+                        pr.Start();
+                    }
                 }
             }
             catch (Exception exc)

@@ -116,7 +116,7 @@ namespace RenteNex.ViewModel
             PasswordBox cast = parameter as PasswordBox;
             string password = cast.Password;
 
-            User current = userRepo.Query(x => x.IsActive && x.Login.ToLower() == Username.ToLower() && x.Password == password).FirstOrDefault();
+            User current = userRepo.Query(x => x.IsActive && x.Login.ToLower() == Username.ToLower()).ToList().FirstOrDefault(x => x.CheckPassword(password));
 
             if (current != null)
             {

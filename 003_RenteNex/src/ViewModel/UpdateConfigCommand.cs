@@ -15,7 +15,7 @@ namespace RenteNex.ViewModel {
 
         public bool CanExecute(object parameter) {
             // Only an administrator can open the workshop settings.
-            return Configuration.Instance.CurrentUser.IsAdmin;
+            return Configuration.Instance.CurrentUser != null && Configuration.Instance.CurrentUser.IsAdmin;
         }
 
         /// <summary>
@@ -49,6 +49,7 @@ namespace RenteNex.ViewModel {
             // Owned by the active window so the modal dialog stays on top of it.
             view.Owner = Utility.GetActiveWindow();
             view.ShowDialog();
+            context.Dispose();
         }
     }
 }

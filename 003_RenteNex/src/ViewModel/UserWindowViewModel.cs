@@ -42,7 +42,7 @@ namespace RenteNex.ViewModel
             string password = pb.Password;
 
             if (!string.IsNullOrWhiteSpace(password))
-                Entity.Password = password;
+                Entity.Password = User.HashPassword(password);
 
             OnPreSaveDialog();
             OnSavedDialog();
