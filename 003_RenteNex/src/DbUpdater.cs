@@ -40,7 +40,7 @@ namespace RenteNex
             var plain = new Dictionary<long, string>();
             using (var command = new SQLiteCommand("SELECT UserId, Password FROM \"User\" WHERE Password NOT LIKE @hashed", connection))
             {
-                command.Parameters.AddWithValue("@hashed", "PBKDF2$%");
+                command.Parameters.AddWithValue("@hashed", User.HashPrefix + "%");
                 using (var reader = command.ExecuteReader())
                     while (reader.Read()) plain.Add(reader.GetInt64(0), reader.GetString(1));
             }

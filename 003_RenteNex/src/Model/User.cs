@@ -34,7 +34,7 @@ namespace RenteNex.Model
         [NotMapped]
         public bool IsSelected { get; set; }
 
-        private const string HashPrefix = "PBKDF2$";
+        public const string HashPrefix = "PBKDF2$";
 
         /// <summary>
         /// Stored form of a password: "PBKDF2$salt$hash", PBKDF2 with SHA-256 over a random salt,
