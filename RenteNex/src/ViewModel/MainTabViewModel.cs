@@ -13,17 +13,17 @@ namespace RenteNex.ViewModel
             MainVM = vm;
 
             // The indexes must match the tab order in the main window; they are not in button
-            // order, so adding or moving a tab means updating these numbers.
-            ClientTab = new RelayCommand(o => goToTab(1));
-            VehicleTab = new RelayCommand(o => goToTab(2));
-            RepairTab = new RelayCommand(o => goToTab(3));
-            SchedulerTab = new RelayCommand(o => goToTab(6));
-            CalcTab = new RelayCommand(o => goToTab(4));
-            PartTab = new RelayCommand(o => goToTab(8));
-            ServiceTab = new RelayCommand(o => goToTab(9));
-            WarehouseTab = new RelayCommand(o => goToTab(7));
-            UserTab = new RelayCommand(o => goToTab(11));
-            InvoiceTab = new RelayCommand(o => goToTab(5));
+            // order, so adding or moving a tab means updating MainWindowViewModel's index constants.
+            ClientTab = new RelayCommand(o => goToTab(MainWindowViewModel.ClientIndex));
+            VehicleTab = new RelayCommand(o => goToTab(MainWindowViewModel.VehicleIndex));
+            RepairTab = new RelayCommand(o => goToTab(MainWindowViewModel.RepairIndex));
+            SchedulerTab = new RelayCommand(o => goToTab(MainWindowViewModel.SchedulerIndex));
+            CalcTab = new RelayCommand(o => goToTab(MainWindowViewModel.CalcIndex));
+            PartTab = new RelayCommand(o => goToTab(MainWindowViewModel.PartIndex));
+            ServiceTab = new RelayCommand(o => goToTab(MainWindowViewModel.ServiceIndex));
+            WarehouseTab = new RelayCommand(o => goToTab(MainWindowViewModel.WarehouseIndex));
+            UserTab = new RelayCommand(o => goToTab(MainWindowViewModel.UserIndex));
+            InvoiceTab = new RelayCommand(o => goToTab(MainWindowViewModel.InvoiceIndex));
         }
 
         public ICommand ClientTab { get; set; }

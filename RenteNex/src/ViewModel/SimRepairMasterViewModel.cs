@@ -127,9 +127,8 @@ namespace RenteNex.ViewModel
             Context.SaveChanges();
             ReloadContext();
             FetchItems();
-            // MainVM must be set before this runs or this line throws; tab 3 is taken to be the
-            // repairs tab.
-            MainVM.SelectedTabIndex = 3;
+            // MainVM must be set before this runs or this line throws.
+            MainVM.SelectedTabIndex = MainWindowViewModel.RepairIndex;
         }
 
         private void showFilterDialog()

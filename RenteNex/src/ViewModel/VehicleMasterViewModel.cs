@@ -63,7 +63,7 @@ namespace RenteNex.ViewModel
         {
             RepairFilter rf = new RepairFilter();
             rf.Vehicle = Selected;
-            MainWindowViewModel.SelectedTabIndex = 3;
+            MainWindowViewModel.SelectedTabIndex = MainWindowViewModel.RepairIndex;
             RepairMasterViewModel rmwm = (MainWindowViewModel.TabItemViewModel as RepairMasterViewModel);
             rmwm.RepairCriteria = rf;
         }
