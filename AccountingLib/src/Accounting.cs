@@ -10,8 +10,7 @@ namespace AccountingLib
             public static decimal Gross(decimal net, decimal vat)
             {
                 // No rounding here; inputs are expected to be already rounded.
-                decimal result = net + vat;
-                return result;
+                return net + vat;
             }
             #endregion
 
@@ -23,16 +22,14 @@ namespace AccountingLib
                     return gross;
                 // Divides by (1 + rate/100), so 119.00 at rate 19 gives 100.00. Rounding here
                 // means GrossFromNet of the result may differ from gross by a cent.
-                decimal result = Math.Round(gross / (1M + (decimal)rate.Value * 0.01M), 2, MidpointRounding.AwayFromZero);
-                return result;
+                return Math.Round(gross / (1M + rate.Value * 0.01M), 2, MidpointRounding.AwayFromZero);
             }
             #endregion
 
             #region Vat
             public static decimal VatFromGross(decimal gross, decimal net)
             {
-                decimal result = gross - net;
-                return result;
+                return gross - net;
             }
 
             public static decimal VatFromNet(decimal net, int? rate)
@@ -40,8 +37,7 @@ namespace AccountingLib
                 if (!rate.HasValue)
                     return 0M;
                 // Rounds the VAT itself, e.g. 10.05 at rate 19 gives 1.9095, rounded to 1.91.
-                decimal result = Math.Round(net * (decimal)rate.Value * 0.01M, 2, MidpointRounding.AwayFromZero);
-                return result;
+                return Math.Round(net * rate.Value * 0.01M, 2, MidpointRounding.AwayFromZero);
             }
             #endregion
 
@@ -50,8 +46,7 @@ namespace AccountingLib
             {
                 if (!rate.HasValue)
                     return net;
-                decimal result = Math.Round(net * (1M + (decimal)rate.Value * 0.01M), 2, MidpointRounding.AwayFromZero);
-                return result;
+                return Math.Round(net * (1M + rate.Value * 0.01M), 2, MidpointRounding.AwayFromZero);
             }
             #endregion
         }
