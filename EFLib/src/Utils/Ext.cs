@@ -42,13 +42,11 @@ namespace EFLib.Utils
         {
             Value = "";
 
-            t.GetType().GetProperties();
             if (t.GetType().GetProperties().Count(p => p.Name == PropertName.Split('.')[0]) == 0)
                 return null;
             if (PropertName.Split('.').Length == 1)
             {
-                object ValTemp = t.GetType().GetProperty(PropertName).GetValue(t, null);
-                Value = ValTemp;
+                Value = t.GetType().GetProperty(PropertName).GetValue(t, null);
                 return t.GetType().GetProperty(PropertName);
             }
             else

@@ -36,7 +36,7 @@ namespace EFLib.MVVM.ViewModel.Dialogs
             {
                 CRUD = CRUD.Update;
                 // Find returns null when no row has this key, which leaves Entity null.
-                Entity = Repository.GetById((int)key);
+                Entity = Repository.GetById(key);
             }
             else
             {
