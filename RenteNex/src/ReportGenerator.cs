@@ -118,7 +118,6 @@ namespace RenteNex {
             cb.SetColorFill(BaseColor.Black);
             cb.SetFontAndSize(bf, 12);
            
-            string cmdValue = String.Empty;
             cb.BeginText();
             // PDF coordinates are in points, with the origin at the bottom-left. "pagesize.Height
             // - 80" places this line 80 points below the top edge, and each following line is 15
@@ -131,9 +130,8 @@ namespace RenteNex {
             cb.BeginText();
             cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, string.Format("{0} {1}", cfg.Postal, cfg.City), 45, pagesize.Height - 110, 0);
             cb.EndText();
-            cmdValue = string.Format("NIP: {0}", cfg.NIP);
             cb.BeginText();
-            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, cmdValue, 45, pagesize.Height - 125, 0);
+            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, string.Format("NIP: {0}", cfg.NIP), 45, pagesize.Height - 125, 0);
             cb.EndText();
 
             cb.BeginText();
@@ -145,9 +143,8 @@ namespace RenteNex {
             cb.BeginText();
             cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, string.Format("{0} {1}", Invoice.Client.Postal, Invoice.Client.City), 45, pagesize.Height - 255, 0);
             cb.EndText();
-            cmdValue = string.Format("NIP: {0}", Invoice.Client.Identifier);
             cb.BeginText();
-            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, cmdValue, 45, pagesize.Height - 270, 0);
+            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, string.Format("NIP: {0}", Invoice.Client.Identifier), 45, pagesize.Height - 270, 0);
             cb.EndText();
 
             // FV Nr
@@ -216,7 +213,7 @@ namespace RenteNex {
                 //vat
                 cb.BeginText();
                 // A null VAT rate prints an empty cell instead of " %".
-                cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, (ir.VatRate != null) ? string.Concat(ir.VatRate.ToString() + " %") : "", 350, iTopPos, 0);
+                cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, (ir.VatRate != null) ? ir.VatRate.ToString() + " %" : "", 350, iTopPos, 0);
                 cb.EndText();
                 //cena vat
                 cb.BeginText();
@@ -274,7 +271,6 @@ namespace RenteNex {
             cb.SetColorFill(BaseColor.Black);
             cb.SetFontAndSize(bf, 11);
 
-            string cmdValue = String.Empty;
             // Wystawca
             cb.BeginText();
             cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, cfg.Workshop, 155, pagesize.Height - 75, 0);
@@ -282,9 +278,8 @@ namespace RenteNex {
             cb.BeginText();
             cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, string.Format("{0}, {1} {2}", cfg.Street, cfg.Postal, cfg.City), 155, pagesize.Height - 93, 0);
             cb.EndText();
-            cmdValue = string.Format("{0}", cfg.NIP);
             cb.BeginText();
-            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, cmdValue, 155, pagesize.Height - 111, 0);
+            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, string.Format("{0}", cfg.NIP), 155, pagesize.Height - 111, 0);
             cb.EndText();
 
             // Dane pojazdu
@@ -513,7 +508,7 @@ namespace RenteNex {
                             text = text.Replace("|NAZWA|", iItem.Title);
                             text = text.Replace("|ILOSC|", iItem.Quantity.ToString());
                             text = text.Replace("|NETTO|", formatMoney(iItem.Net));
-                            text = text.Replace("|STAWKA|", (iItem.VatRate != null) ? string.Concat(iItem.VatRate.ToString() + " %") : "");
+                            text = text.Replace("|STAWKA|", (iItem.VatRate != null) ? iItem.VatRate.ToString() + " %" : "");
                             text = text.Replace("|VAT|", formatMoney(iItem.VAT));
                             text = text.Replace("|BRUTTO|", formatMoney(iItem.Gross));
                             text = text.Replace("|POZ_SUM_NETTO|", formatMoney(iItem.TotalNet));

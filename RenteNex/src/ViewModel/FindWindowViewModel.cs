@@ -107,8 +107,7 @@ namespace RenteNex.ViewModel
             if (FilterChanged != null)
             {
                 // Listeners receive the same criteria object the form edited, not a copy.
-                FilterEventArgs<T> args = (FilterEventArgs<T>)Activator.CreateInstance(typeof(FilterEventArgs<T>), Criteria);
-                FilterChanged(this, args);
+                FilterChanged(this, new FilterEventArgs<T>(Criteria));
             }
         }
     }
@@ -139,13 +138,13 @@ namespace RenteNex.ViewModel
             if (!String.IsNullOrWhiteSpace(Registration))
                 query = query.And(f => f.Vehicle.Number.IndexOf(Registration, StringComparison.InvariantCultureIgnoreCase) >= 0);
             if (FromNet.HasValue)
-                query = query.And(f => (decimal?)f.Net >= FromNet);
+                query = query.And(f => f.Net >= FromNet);
             if (ToNet.HasValue)
-                query = query.And(f => (decimal?)f.Net <= ToNet);
+                query = query.And(f => f.Net <= ToNet);
             if (FromGross.HasValue)
-                query = query.And(f => (decimal?)f.Gross >= FromGross);
+                query = query.And(f => f.Gross >= FromGross);
             if (ToGross.HasValue)
-                query = query.And(f => (decimal?)f.Gross <= ToGross);
+                query = query.And(f => f.Gross <= ToGross);
             if (Vehicle != null)
                 query = query.And(f => f.VehicleId == Vehicle.VehicleId);
             return query.Compile();

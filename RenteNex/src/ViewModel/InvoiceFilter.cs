@@ -44,19 +44,18 @@ namespace RenteNex.ViewModel {
             }
 
             if (this.FromNet.HasValue) {
-                // The cast lets Net be compared with the nullable bound. Only bounds that have a
-                // value add a condition, and both ends are inclusive, so From 100 and To 200 keep
-                // 100 and 200.
-                result = result.And(f => (decimal?)f.Net >= this.FromNet);
+                // Only bounds that have a value add a condition, and both ends are inclusive, so
+                // From 100 and To 200 keep 100 and 200.
+                result = result.And(f => f.Net >= this.FromNet);
             }
             if (this.ToNet.HasValue) {
-                result = result.And(f => (decimal?)f.Net <= this.ToNet);
+                result = result.And(f => f.Net <= this.ToNet);
             }
             if (this.FromGross.HasValue) {
-                result = result.And(f => (decimal?)f.Gross >= this.FromGross);
+                result = result.And(f => f.Gross >= this.FromGross);
             }
             if (this.ToGross.HasValue) {
-                result = result.And(f => (decimal?)f.Gross <= this.ToGross);
+                result = result.And(f => f.Gross <= this.ToGross);
             }
 
             // Compiled, so it filters invoices already loaded in memory.

@@ -113,8 +113,8 @@ namespace RenteNex.ViewModel
                 return;
             }
                 
-            PasswordBox cast = parameter as PasswordBox;
-            string password = cast.Password;
+            PasswordBox passwordBox = parameter as PasswordBox;
+            string password = passwordBox.Password;
 
             User current = userRepo.Query(x => x.IsActive && x.Login.ToLower() == Username.ToLower()).ToList().FirstOrDefault(x => x.CheckPassword(password));
 

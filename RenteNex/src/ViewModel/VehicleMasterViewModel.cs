@@ -64,8 +64,7 @@ namespace RenteNex.ViewModel
             RepairFilter rf = new RepairFilter();
             rf.Vehicle = Selected;
             MainWindowViewModel.SelectedTabIndex = MainWindowViewModel.RepairIndex;
-            RepairMasterViewModel rmwm = (MainWindowViewModel.TabItemViewModel as RepairMasterViewModel);
-            rmwm.RepairCriteria = rf;
+            (MainWindowViewModel.TabItemViewModel as RepairMasterViewModel).RepairCriteria = rf;
         }
 
         private void addRepair()
